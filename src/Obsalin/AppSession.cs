@@ -1,0 +1,78 @@
+/*
+ * Holds the mutable state of one collection run in public properties; the constructor seeds
+ * defaults, and SetData swaps in a new results and log pair and stamps the time.
+ */
+using System;
+using System.Collections.Generic;
+
+namespace Obsalin
+{
+    public class AppSession
+    {
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public string LastProcess { get; set; }
+        public string SearchKeyword { get; set; }
+        public string Category { get; set; }
+        public int TargetLimit { get; set; }
+        public bool IsDebug { get; set; }
+        public bool IsLoadImage { get; set; }
+        public int Page { get; set; }
+        public int ScrollKe { get; set; }
+        public bool IsProcessing { get; set; }
+        public bool IsStopScroll { get; set; }
+        public AppSettings Cfg { get; set; }
+        public List<LeadTarget> Targets { get; set; }
+        public List<Lead> Results { get; set; }
+        public List<Log> Logs { get; set; }
+        public List<string> ListIds { get; set; }
+        public List<string> ListIdsStr { get; set; }
+        public int JmlInsert { get; set; }
+        public int JmlUpdate { get; set; }
+        public int JmlIgnored { get; set; }
+        public DateTime LastUpdate { get; set; }
+
+        /// <summary>
+        /// A new run starts on page 1 and scroll 1 with a limit of 10 and is not processing. Its
+        /// lists are empty but never null and its counts are zero, so callers can add at once. cfg
+        /// is stored as given, even if null.
+        /// </summary>
+        public AppSession(string code, string name, AppSettings cfg)
+        {
+            Code = code;
+            Name = name;
+            LastProcess = "";
+            SearchKeyword = "";
+            Category = "";
+            TargetLimit = 10;
+            IsDebug = false;
+            IsLoadImage = false;
+            Page = 1;
+            ScrollKe = 1;
+            IsProcessing = false;
+            IsStopScroll = false;
+            Cfg = cfg;
+            Targets = new List<LeadTarget>();
+            Results = new List<Lead>();
+            Logs = new List<Log>();
+            ListIds = new List<string>();
+            ListIdsStr = new List<string>();
+            JmlInsert = 0;
+            JmlUpdate = 0;
+            JmlIgnored = 0;
+            // Stored in UTC, as SetData also does, so the two stamps compare directly.
+            LastUpdate = DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// Keeps both lists by reference, so later changes the caller makes to them show here;
+        /// nothing checks either for null.
+        /// </summary>
+        public void SetData(List<Lead> results, List<Log> logs)
+        {
+            Results = results;
+            Logs = logs;
+            LastUpdate = DateTime.UtcNow;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Obsalin
+{
+	public class MudahMyXUser
+	{
+		public MudahMyXUserData data
+		{
+			get;
+			set;
+		}
+	}
+}
