@@ -1,15 +1,12 @@
 using AngleSharp;
-using Microsoft.Web.WebView2.DevToolsProtocolExtension;
 using Newtonsoft.Json;
 using Obsalin.Net;
 using Sunny.UI;
-using Sunny.UI.Win32;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using WebView2.DevTools.Dom;
 
 namespace Obsalin
 {
@@ -93,6 +90,22 @@ namespace Obsalin
         private void IsSaveOnlyHasPhone_CheckedChanged(object sender, EventArgs e)
         {
             Session.Cfg.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
+        }
+
+        private void FrmMudahMyXSetting_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            if (DialogResult != DialogResult.OK) return;
+            var cfg = Session.Cfg;
+            int Num(TextBox box, int old) => int.TryParse(box.Text, out var n) ? n : old;
+            cfg.Username = Username.Text;
+            cfg.Password = Password.Text == "" ? "" : Password.Text.EncryptRSA("pw".SERT(1006353081));
+            cfg.IntervalListMin = Num(IntervalListMin, cfg.IntervalListMin);
+            cfg.IntervalListMax = Num(IntervalListMax, cfg.IntervalListMax);
+            cfg.IntervalNextPageMin = Num(IntervalNextPageMin, cfg.IntervalNextPageMin);
+            cfg.IntervalNextPageMax = Num(IntervalNextPageMax, cfg.IntervalNextPageMax);
+            cfg.IntervalDetailMin = Num(IntervalDetailMin, cfg.IntervalDetailMin);
+            cfg.IntervalDetailMax = Num(IntervalDetailMax, cfg.IntervalDetailMax);
+            cfg.FilterUrls = FilterUrls.Text;
         }
 
         private void FilterPhoneInitial_TextChanged(object sender, EventArgs e)
