@@ -79,7 +79,9 @@ namespace Obsalin
                 var login = await http.PostAsync("login", new StringContent(JsonConvert.SerializeObject(new { username = cfg.Username, password })));
                 if (!login.IsSuccessStatusCode) AddLog("Login refused for " + cfg.Username);
             }
-            var blocked = cfg.FilterUrls.Split('\n').Select(l => l.Trim()).Where(l => l != "");
+            var blocked = cfg.FilterUrls.Split('\n').Select(l => l.Trim()).Where(l => l != "").ToList();
+            var code = cfg.PhoneFormat.GetBetween("睓".SERT(682719099), "\uE8DC".SERT(2083514613));
+            var initials = cfg.FilterPhoneInitial == "" ? new string[0] : cfg.FilterPhoneInitial.Split("䎹".SERT(387793794), StringSplitOptions.None);
             while (!IsClosed && Session.Results.Count < Session.TargetLimit)
             {
                 await Wait(cfg.IntervalListMin, cfg.IntervalListMax);
@@ -90,19 +92,17 @@ namespace Obsalin
                 {
                     if (IsClosed || Session.Results.Count >= Session.TargetLimit) break;
                     await Wait(cfg.IntervalDetailMin, cfg.IntervalDetailMax);
-                    await Collect(http, cfg, url);
+                    await Collect(http, cfg, url, code, initials);
                 }
                 await Wait(cfg.IntervalNextPageMin, cfg.IntervalNextPageMax);
                 Session.Page++;
             }
         }
 
-        private async Task Collect(HttpClient http, AppSettings cfg, string url)
+        private async Task Collect(HttpClient http, AppSettings cfg, string url, string code, string[] initials)
         {
             var ad = Parser.ParseDocument(await http.GetStringAsync(url)).QuerySelector("[data-ad]");
             var user = JsonConvert.DeserializeObject<MudahMyXUser>(await http.GetStringAsync("api/users/" + ad.GetAttribute("data-seller"))).data;
-            var code = cfg.PhoneFormat.GetBetween("睓".SERT(682719099), "\uE8DC".SERT(2083514613));
-            var initials = cfg.FilterPhoneInitial == "" ? new string[0] : cfg.FilterPhoneInitial.Split("䎹".SERT(387793794), StringSplitOptions.None);
             var phone = new string((user.phone ?? "").Where(char.IsDigit).ToArray());
             if (phone.StartsWith("0")) phone = code + phone.Substring(1);
             if (phone == "" ? cfg.IsSaveOnlyHasPhone : initials.Length > 0 && !initials.Any(i => phone.StartsWith(code + i)))
