@@ -18,7 +18,7 @@ namespace Obsalin
             LblPhoneFormat = new UILabel { Text = "Phone format" };
             LblFilterPhoneInitial = new UILabel { Text = "Phone initials" };
             FilterPhoneInitialInfo = new UILabel { AutoSize = true };
-            uiLabel11 = Dash(); uiLabel7 = Dash(); uiLabel1 = Dash();
+            LblDash1 = Dash(); LblDash2 = Dash(); LblDash3 = Dash();
             Username = new UITextBox { Width = 200 };
             Password = new UITextBox { Width = 200, PasswordChar = '*' };
             FilterPhoneInitial = new UITextBox { Width = 200 };
@@ -45,9 +45,9 @@ namespace Obsalin
             Row(LblLogin); Row(LblUsername, Username); Row(LblPassword, Password);
             Row(LblOptions); Row(IsSaveOnlyHasPhone); Row(LblPhoneFormat, PhoneFormat); Row(LblFilterPhoneInitial, FilterPhoneInitial);
             Row(new UILabel(), FilterPhoneInitialInfo); Row(LblInterval);
-            Row(LblIntervalList, IntervalListMin, uiLabel11, IntervalListMax, LblSecond1);
-            Row(LblIntervalNextPage, IntervalNextPageMin, uiLabel7, IntervalNextPageMax, LblSecond2);
-            Row(LblIntervalDetail, IntervalDetailMin, uiLabel1, IntervalDetailMax, LblSecond3);
+            Row(LblIntervalList, IntervalListMin, LblDash1, IntervalListMax, LblSecond1);
+            Row(LblIntervalNextPage, IntervalNextPageMin, LblDash2, IntervalNextPageMax, LblSecond2);
+            Row(LblIntervalDetail, IntervalDetailMin, LblDash3, IntervalDetailMax, LblSecond3);
             Row(BtnReset);
             TabFilters.Controls.AddRange(new Control[] { LblFilterUrls, FilterUrls });
             Tab1.TabPages.AddRange(new[] { TabOptions, TabFilters });
