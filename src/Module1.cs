@@ -11,12 +11,11 @@ internal class Module1
     public static string SERT(string e, int n) => ((Assembly.GetExecutingAssembly().FullName == Assembly.GetCallingAssembly().FullName) ? new Func<string>(delegate ()
     {
         StringBuilder s = new StringBuilder();
-        string x = e;
-        for (int i = 0; i < x.Length; i++)
+        for (int i = 0; i < e.Length; i++)
         {
-            char c = x[i];
+            char c = e[i];
             // The cast to char keeps only the low 16 bits, so higher bits of n have no effect.
-            s.Append((char)((int)c ^ n));
+            s.Append((char)(c ^ n));
         }
         return s.ToString();
     })() : null);
