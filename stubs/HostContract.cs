@@ -29,11 +29,17 @@ namespace Obsalin
     {
         public FrmTemplate(Account account, dynamic frmMenu, Form plugin)
         {
-            plugin.TopLevel = false;
-            plugin.FormBorderStyle = FormBorderStyle.None;
-            plugin.Dock = DockStyle.Fill;
-            Controls.Add(plugin);
-            plugin.Show();
+            Embed(this, plugin);
+        }
+
+        // Shows a form borderless inside a parent, filling it.
+        public static void Embed(Control parent, Form form)
+        {
+            form.TopLevel = false;
+            form.FormBorderStyle = FormBorderStyle.None;
+            form.Dock = DockStyle.Fill;
+            parent.Controls.Add(form);
+            form.Show();
         }
     }
 

@@ -19,17 +19,14 @@ namespace Obsalin
             var plugin = new AppPlugin(new Account { Id = 1, Code = "demo", Name = "Demo" }, menu);
             menu.Text = plugin.Name();
             var form = plugin.PluginForm();
-            form.TopLevel = false;
-            form.FormBorderStyle = FormBorderStyle.None;
-            form.Dock = DockStyle.Fill;
             var bar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
             bar.Controls.AddRange(new[] { new Button { Text = "Start" }, new Button { Text = "Stop" }, new Button { Text = "Reset count" } });
             bar.Controls[0].Click += (s, e) => plugin.Start();
             bar.Controls[1].Click += (s, e) => plugin.Stop();
             bar.Controls[2].Click += (s, e) => plugin.ResetCount();
-            menu.Controls.AddRange(new Control[] { form, bar });
+            menu.Controls.Add(bar);
+            FrmTemplate.Embed(menu, form);
             form.BringToFront();
-            form.Show();
             Application.Run(menu);
         }
     }
